@@ -209,6 +209,7 @@ public class mission_ui : MonoBehaviour {
         }
 
         final_mission_id = new int[mission_count];
+        for( var i=0 ; i<mission_count ; i++ ) final_mission_id[i] = -1;
 
         mission_button_clone = new GameObject[mission_count];
         final_mission_pos = new GameObject[mission_count];

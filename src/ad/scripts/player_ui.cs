@@ -63,6 +63,7 @@ public class player_ui : MonoBehaviour {
             last_login = user_info[1];
             user_data.user_last_login = user_info[1];
             user_exp = System.Int32.Parse(user_info[2]);
+            user_data.user_exp = user_exp;
             user_jinbi = System.Int32.Parse(user_info[3]);
             user_zuanshi = System.Int32.Parse(user_info[4]);
             user_cur_plane = System.Int32.Parse(user_info[5]);

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ai_sys : MonoBehaviour {
+    public int action;
+}
