@@ -15,18 +15,14 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
 
-        public static void Destroy(Object o)
-        {
-            if (o is GameObject go) player_loop.destroy(go);
-            else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
-        }
+        public static void Destroy(Object o) { player_loop.destroy((GameObject)o); }
 
         public static Object[] FindObjectsOfType(Type type)
         {
             return player_loop.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
         }
 
-        public static void DontDestroyOnLoad(Object o) { ((o as Component)?.gameObject ?? (GameObject)o).kept = true; }
+        public static void DontDestroyOnLoad(Object o) { ((GameObject)o).kept = true; }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -144,7 +140,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        internal override Component copy() { Renderer r = (Renderer)MemberwiseClone(); r.material = new Material { color = material.color }; return r; }
     }
 
     public class Material
