@@ -31,6 +31,18 @@ public class fight_tests : game_test
     }
 
     [Fact]
+    public void friends_only_games_stay_off_the_public_list()
+    {
+        start();
+        click("button_friends");
+        click("button_onevone");
+        click("button_hostafight");
+        wait(1.6f);
+        uLink.MasterServer.RequestHostList("onevone");
+        Assert.Empty(uLink.MasterServer.PollHostList());
+    }
+
+    [Fact]
     public void joining_lists_the_hosted_games_and_connects_to_one()
     {
         start();

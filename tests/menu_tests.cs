@@ -98,8 +98,10 @@ public class menu_tests : game_test
     }
 
     [Fact]
-    public void multi_player_block_hides()
+    public void multi_player_block_hides_once_the_planes_are_known()
     {
+        start("wrong");
+        Assert.True(find("multi_player_block").activeSelf);
         start();
         Assert.False(find("multi_player_block").activeSelf);
     }

@@ -53,7 +53,7 @@ public class network_manager : MonoBehaviour
 				uLink.Network.InitializeServer (7, listenPort, useNAT);  //7 for deathmatch
 
 			if(user_data.friends_only)
-				uLink.MasterServer.RegisterHost (user_data.game_type, user_data.user_name, user_data.back_id.ToString ()); //是否friends only
+				uLink.MasterServer.RegisterHost (user_data.game_type + "_friends", user_data.user_name, user_data.back_id.ToString ()); //是否friends only
 			else
 				uLink.MasterServer.RegisterHost (user_data.game_type, user_data.user_name, user_data.back_id.ToString ()); //註冊伺服器
 

@@ -37,7 +37,7 @@ public class player_ui : MonoBehaviour {
     }
 
     public void check_plane(){
-        if(user_all_plane_str.Length >= 0){
+        if(user_all_plane_str.Length > 0){
             if(multi_player_block.activeSelf)multi_player_block.SetActive(false);
         }
         else{
