@@ -20,10 +20,9 @@ public class player_ui : MonoBehaviour {
     public GameObject multi_player_block;
 
     IEnumerator Start(){
-      float tempColor = 0.75f;
-      Color tempBlockColor = multi_player_block.renderer.material.color;
-      tempBlockColor.a = tempColor;
-      multi_player_block.renderer.material.color = tempBlockColor;
+      Color block_color = multi_player_block.renderer.material.color;
+      block_color.a = 0.75f;
+      multi_player_block.renderer.material.color = block_color;
         download_url = user_data.server_url + download_url;
         down_time = 0;
         mainbar_ui.player_ready = false;

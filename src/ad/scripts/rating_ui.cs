@@ -7,10 +7,9 @@ public class rating_ui : MonoBehaviour {
   public player_ui player_ui;
 
   public void Start(){
-      float tempColor = 0.75f;
-      Color tempBlockColor = rating_frame.renderer.material.color;
-      tempBlockColor.a = tempColor;
-      rating_frame.renderer.material.color = tempBlockColor;
+      Color frame_color = rating_frame.renderer.material.color;
+      frame_color.a = 0.75f;
+      rating_frame.renderer.material.color = frame_color;
   }
 
   public void check(){
