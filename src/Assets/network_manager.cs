@@ -86,8 +86,7 @@ public class network_manager : MonoBehaviour
 
 	public IEnumerator cost_coin()
 	{
-		int cost_coin = 0;
-		cost_coin = (int)(-80*(user_data.user_exp+100.1f)/100.1f);
+		int cost_coin = (int)(-80*(user_data.user_exp+100.1f)/100.1f);
 		WWWForm userForm = new WWWForm();
 		userForm.AddField("user_name",user_data.user_name);
 		userForm.AddField("user_pw",user_data.user_pw);

@@ -126,8 +126,7 @@ public class plane_manager : MonoBehaviour
 
 	public IEnumerator reborn (float time_in, int pos_id)
 	{
-		Transform rand_pos = null;
-		rand_pos = this.plane_info.player_manager.born_pos[pos_id];
+		Transform rand_pos = this.plane_info.player_manager.born_pos[pos_id];
 		this.transform.position = rand_pos.position;
 		this.transform.rotation = rand_pos.rotation;
 		yield return new WaitForSeconds (time_in);

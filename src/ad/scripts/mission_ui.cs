@@ -224,12 +224,9 @@ public class mission_ui : MonoBehaviour {
                 }
             }
 
-            int star;
-            int exp;
-            int jinbi;
-            star = int.Parse(mission_data[final_mission_id[i]].Split('/')[0]);
-            exp = int.Parse(mission_data[final_mission_id[i]].Split('/')[1]);
-            jinbi = int.Parse(mission_data[final_mission_id[i]].Split('/')[2]);
+            int star = int.Parse(mission_data[final_mission_id[i]].Split('/')[0]);
+            int exp = int.Parse(mission_data[final_mission_id[i]].Split('/')[1]);
+            int jinbi = int.Parse(mission_data[final_mission_id[i]].Split('/')[2]);
             // setup star
             for(var a=0; a<star; a++){
                 mission_level_all[a].SetActive(true);

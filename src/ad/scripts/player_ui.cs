@@ -56,8 +56,7 @@ public class player_ui : MonoBehaviour {
         yield return user_data_WWW;
         print (user_data_WWW.text);
         if( string.IsNullOrEmpty(user_data_WWW.error) && !string.IsNullOrEmpty(user_data_WWW.text) ){
-            string[] user_info;
-            user_info = user_data_WWW.text.Split('/');
+            string[] user_info = user_data_WWW.text.Split('/');
             user_id = user_info[0];
             last_login = user_info[1];
             user_data.user_last_login = user_info[1];
