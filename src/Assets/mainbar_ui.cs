@@ -327,7 +327,7 @@ public class mainbar_ui: MonoBehaviour {
 	            }
 
 	            if(hit.collider.gameObject == button_buy) if(hit.transform.localScale.x == 0.9f){
-                    if(airfield_ui.www_data[airfield_ui.cur_plane_id].Split(","[0])[15] == "0")
+                    if(airfield_ui.www_data[airfield_ui.cur_plane_id].Split(',')[15] == "0")
                     if(player_ui.user_jinbi >= int.Parse(airfield_ui.plane_price_text.text)){
                         airfield_ui.StartCoroutine(airfield_ui.unlock_plane());
                         close_all();
